@@ -138,9 +138,9 @@ namespace Velrazo.FrameworkGenerator
 
 		public static bool CheckCE(string str)
 		{
+			_toCE = false;
 			if (!string.IsNullOrEmpty(str))
 			{
-				_toCE = false;
 				if (str.IndexOf("WCE") == 0)
 				{
 					_toCE = true;
@@ -1125,7 +1125,7 @@ namespace Velrazo.FrameworkGenerator
 			CompilerResults Results = Compiler.CompileAssemblyFromFile(CompilerParams, SourceFile);
 
 
-			if (Results.Errors.Count > 0)
+			if (Results.Errors.HasErrors)
 			{
 				string CompileError = string.Empty;
 				foreach (CompilerError CompErr in Results.Errors)
@@ -1175,7 +1175,7 @@ namespace Velrazo.FrameworkGenerator
 			CompilerResults Results = Compiler.CompileAssemblyFromFile(CompilerParams, SourceFile);
 
 
-			if (Results.Errors.Count > 0)
+			if (Results.Errors.HasErrors)
 			{
 				string CompileError = string.Empty;
 				foreach (CompilerError CompErr in Results.Errors)
