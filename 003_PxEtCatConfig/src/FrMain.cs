@@ -127,6 +127,8 @@ namespace PxEtCatConfig
             // the range filter reads their process data. IndexInit numbering runs on across
             // master, mailbox and slave init commands.
             LoadSectionInfoMaster(Path);
+            if (MyMaster == null)
+                return;
             LoadSectionInitCmdMaster(Path);
             LoadSectionSlave(Path);
             LoadSectionCyclic(Path);
@@ -448,9 +450,6 @@ namespace PxEtCatConfig
                     MySlaves[x].AddInfoSlave(MyInfo);
                 }
             }
-            // Punt counts only slaves that have the section, so it can differ from x when a slave
-            // lacks it.
-            int Punt = 0;
             for (int x = 0; x < MyListNodeSort.Count; x++)
             {
                 XmlNodeList Nodo = MyListNodeSort[x].ChildNodes;
@@ -477,10 +476,9 @@ namespace PxEtCatConfig
                         Send MyReceive = new Send(BitStart, BitLength);
                         MyProcess.AddReceive(MyReceive);
                     }
-                    MySlaves[x].AddProcessData(MyProcess,Punt++);
+                    MySlaves[x].AddProcessData(MyProcess,x);
                 }
             }
-            Punt = 0;
             for (int x = 0; x < MyListNodeSort.Count; x++)
             {
                 XmlNodeList Nodo = MyListNodeSort[x].ChildNodes;
@@ -564,10 +562,9 @@ namespace PxEtCatConfig
                             }
                         }
                     }
-                    MySlaves[x].AddMailBox(MyMailBox,Punt++);
+                    MySlaves[x].AddMailBox(MyMailBox,x);
                 }
             }
-            Punt = 0;
             for (int x = 0; x < MyListNodeSort.Count; x++)
             {
                 XmlNodeList Nodo = MyListNodeSort[x].ChildNodes;
@@ -575,7 +572,7 @@ namespace PxEtCatConfig
 
                 if (Index != -1)
                 {
-                    MySlaves[MySlaves.Count - 1].AddSectionInitCmds(Punt);
+                    MySlaves[x].AddSectionInitCmds(x);
                     XmlNodeList Nodo2 = Nodo[Index].ChildNodes;
                     // Collects this slave's commands as one list, which SaveCfg later passes to
                     // GeneraCmd.
@@ -612,10 +609,9 @@ namespace PxEtCatConfig
                         }
                         InitCmd.InitCmdSlave.Add(MyInitCmd);
 
-                        MySlaves[MySlaves.Count - 1].AddInitCmd(MyInitCmd,Punt,j);
+                        MySlaves[x].AddInitCmd(MyInitCmd,x,j);
                     }
                     MySlaves[x].AddStruInitCmd(InitCmd);
-                    Punt++;
                 }
             }
             MyListNodeSort = MyXmlDoc.GetElementsByTagName("Slave");
@@ -633,7 +629,6 @@ namespace PxEtCatConfig
                     MyDC.CycleTime1 = GetKeyName(Nodo1, "CycleTime1");
                     MyDC.ReferenceClock = GetKeyName(Nodo1, "ReferenceClock");
                     MyDC.ShiftTime = GetKeyName(Nodo1, "ShiftTime");
-                    // DC data takes the XML slave index x, not a Punt counter.
                     MySlaves[x].AddDC(MyDC,x);
                 }
             }
@@ -1075,7 +1070,10 @@ namespace PxEtCatConfig
             {
                 if(MessageBox.Show("Configuration not saved..\nDo you want exit to application???",
                     "PxEtCatConfig", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
+                {
+                    e.Cancel = true;
                     return;
+                }
             }
             // Clearing the value means the next start shows an empty tree unless the path is
             // written again.
