@@ -57,7 +57,7 @@ namespace DebugNet
             Tools.Items.Add(new ToolStripLabel("Page"));
             Tools.Items.Add(CmbPage);
             Tools.Items.Add("Run", null, (s, e) => Run());
-            Tools.Items.Add("Update firmware", null, (s, e) => new UpdateFw(this, TipoH, DllDebug.VersFw, Arg, "").StartUpdateServer());
+            Tools.Items.Add("Update firmware", null, (s, e) => UpdateFirmware());
             Tools.Items.Add(LblState);
             List<int> Pages = new List<int>();
             foreach (string f in Directory.GetFiles(Arg.Replace('\\', Path.DirectorySeparatorChar), "pagina*.pre"))
@@ -137,6 +137,11 @@ namespace DebugNet
             LstDefine.Items.Clear();
             foreach (VarDefine d in Defines.Define)
                 LstDefine.Items.Add(new ListViewItem(new[] { d.NomeDefine, d.ValoreDefine }));
+        }
+
+        internal void UpdateFirmware()
+        {
+            new UpdateFw(this, TipoH, DllDebug.VersFw, Arg, "").StartUpdateServer();
         }
 
         internal void ToggleBreak(int Line)

@@ -150,7 +150,7 @@ namespace DebugNet
             catch (Exception Ex)
             {
                 MessageBox.Show(Ex.Message);
-                return _lstFiles.ToArray();
+                return null;
             }
             return _lstFiles.ToArray();
         }
