@@ -844,6 +844,7 @@ namespace PxEtCatConfig
                         return false;
                     }
                 }
+                ListStrOut.Add(MyOutputs.Variable[x].Name);
             }
 
             for (int x = 0; x < MyInputs.Variable.Count; x++)
@@ -867,6 +868,7 @@ namespace PxEtCatConfig
                         return false;
                     }
                 }
+                ListStrInput.Add(MyInputs.Variable[x].Name);
             }
             
             return true;

@@ -150,23 +150,23 @@ namespace ICSharpCode.TextEditor
     public class TextAreaControl : Panel
     {
         public TextArea TextArea;
-        private VScrollBar Scroll = new VScrollBar();
+        private VScrollBar ScrollBar = new VScrollBar();
 
         internal TextAreaControl(TextEditorControl Ed)
         {
             TextArea = new TextArea(Ed);
             TextArea.Dock = DockStyle.Fill;
-            Scroll.Dock = DockStyle.Right;
-            Scroll.Scroll += (s, e) => { TextArea.TextView.FirstVisibleLine = Scroll.Value; TextArea.Refresh(); };
-            TextArea.MouseWheel += (s, e) => { Scroll.Value = Math.Max(Scroll.Minimum, Math.Min(Scroll.Maximum, Scroll.Value - e.Delta / 40)); TextArea.TextView.FirstVisibleLine = Scroll.Value; TextArea.Refresh(); };
+            ScrollBar.Dock = DockStyle.Right;
+            ScrollBar.Scroll += (s, e) => { TextArea.TextView.FirstVisibleLine = ScrollBar.Value; TextArea.Refresh(); };
+            TextArea.MouseWheel += (s, e) => { ScrollBar.Value = Math.Max(ScrollBar.Minimum, Math.Min(ScrollBar.Maximum, ScrollBar.Value - e.Delta / 40)); TextArea.TextView.FirstVisibleLine = ScrollBar.Value; TextArea.Refresh(); };
             Controls.Add(TextArea);
-            Controls.Add(Scroll);
+            Controls.Add(ScrollBar);
         }
 
         internal void SetLines(int Count)
         {
-            Scroll.Maximum = Math.Max(0, Count - 1);
-            Scroll.Value = 0;
+            ScrollBar.Maximum = Math.Max(0, Count - 1);
+            ScrollBar.Value = 0;
             TextArea.TextView.FirstVisibleLine = 0;
         }
     }

@@ -121,6 +121,11 @@ namespace Toolset.Tests
             Import();
             Rename(Node("Outputs").Nodes[1], "Term_2_EL3102_Value");
             Assert.Contains("Duplicated with Input N.3", Save(target).Single());
+            Rename(Node("Outputs").Nodes[1], "Term_2_EL3102_SetPoint");
+            Assert.Contains("Duplicated with Output N.1", Save(target).Single());
+            Rename(Node("Inputs").Nodes[1], "Term_2_EL3102_Value");
+            Rename(Node("Outputs").Nodes[1], "Free");
+            Assert.Contains("Duplicated with Input N.1", Save(target).Single());
             Rename(Node("Outputs").Nodes[1], "");
             Assert.Contains("do not has a correct name", Save(target).Single());
 
