@@ -34,6 +34,9 @@ namespace FrameworkGeneratorExample
                 return 1;
             }
             string dir = Path.GetDirectoryName(typeof(VTBFrameworkGenerator).Assembly.Location);
+            // The library builds its paths with backslashes: the folders go in as full paths.
+            args[0] = Path.GetFullPath(args[0]);
+            args[2] = Path.GetFullPath(args[2]);
             File.WriteAllLines(Path.Combine(dir, "frmw.cfg"), args);
 
             VTBFrameworkGenerator generator = new VTBFrameworkGenerator();

@@ -41,21 +41,23 @@ namespace PxEtCatConfig
         public void AddProcessData(ProcessDataSlave Pd, int Index)
         {
             ProcessData = Pd;
-            TreeNode Node = EtCatUtil.Add(SlaveNode(Index).Nodes, "ProcessData", 10, null);
-            if (Pd.MySend != null)
-                EtCatUtil.Add(Node.Nodes, "Send", 7, Pd.MySend);
-            if (Pd.MyReceive != null)
-                EtCatUtil.Add(Node.Nodes, "Receive", 8, Pd.MyReceive);
+            AddSection(Index, "ProcessData", 10, Pd.MySend, Pd.MyReceive);
+        }
+
+        private TreeNode AddSection(int Index, string Text, int Image, object MySend, object MyReceive)
+        {
+            TreeNode Node = EtCatUtil.Add(SlaveNode(Index).Nodes, Text, Image, null);
+            if (MySend != null)
+                EtCatUtil.Add(Node.Nodes, "Send", 7, MySend);
+            if (MyReceive != null)
+                EtCatUtil.Add(Node.Nodes, "Receive", 8, MyReceive);
+            return Node;
         }
 
         public void AddMailBox(MailBoxs Mb, int Index)
         {
             MailBox = Mb;
-            TreeNode Node = EtCatUtil.Add(SlaveNode(Index).Nodes, "MailBox", 6, null);
-            if (Mb.MySend != null)
-                EtCatUtil.Add(Node.Nodes, "Send", 7, Mb.MySend);
-            if (Mb.MyReceive != null)
-                EtCatUtil.Add(Node.Nodes, "Receive", 8, Mb.MyReceive);
+            TreeNode Node = AddSection(Index, "MailBox", 6, Mb.MySend, Mb.MyReceive);
             EtCatUtil.Add(Node.Nodes, "Protocol = " + Mb.Protocol, 9, null);
             if (Mb.InitCmd.Count == 0)
                 return;
