@@ -69,9 +69,14 @@ namespace Toolset.Tests
         }
 
         [Fact]
-        public void UpToDateOrNoFileForTheTypeGiveTheirMessage()
+        public void UpToDateMismatchRefusalOrNoFileForTheTypeLeaveTheModuleAsItIs()
         {
             Assert.Equal(new[] { "Il sistema e' gia' aggiornato con l' ultima versione" }, Update("NG35_$32BIT", "1.2.3"));
+            form.Dispose();
+            Assert.Equal(new[] { "Incoerenza tra le versioni..\nImpossibile aggiornare il sistema" }, Update("NG35_$32BIT", "1.0"));
+            form.Dispose();
+            Assert.Single(Update("NG35_$32BIT", "1.0.0", DialogResult.No));
+            Assert.Equal("1.0.0", form.DllDebug.VersFw);
             form.Dispose();
             var messages = Update("XYZ_$32BIT", "1.0.0");
             Assert.Equal("Current type :XYZ\nFile :NG35 (1.2.3).zip HW type not valid\nFile :NGIO (2.0.1).zip HW type not valid\n", messages[0].Replace("\r", ""));

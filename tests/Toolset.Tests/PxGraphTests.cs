@@ -68,6 +68,18 @@ namespace Toolset.Tests
         }
 
         [Fact]
+        public void TracesScrollOnceTheyOverrunTheWidth()
+        {
+            graph.TimeBase = 2;
+            graph.Gate = true;
+            graph.Start = true;
+            for (int i = 0; i < 200; i++)
+                Feed(i % 10);
+            Paint();
+            Assert.Equal(200 - 125 - 1, graph.MemStart);
+        }
+
+        [Fact]
         public void ClosedGateDropsSamplesAndDepthDropsTheOldest()
         {
             List<bool> gates = new List<bool>();
