@@ -64,7 +64,8 @@ namespace DebugNet
         {
             if (!Open || Breaks.Count == 0)
                 return null;
-            Position = Breaks.GetViewBetween(Position + 1, long.MaxValue).Count > 0 ? Breaks.GetViewBetween(Position + 1, long.MaxValue).Min : Breaks.Min;
+            SortedSet<long> After = Breaks.GetViewBetween(Position + 1, long.MaxValue);
+            Position = After.Count > 0 ? After.Min : Breaks.Min;
             int Page = (int)(Position >> 32), Line = (int)(Position & 0xFFFFFFFF);
             return new NotifyBreak32Cs(0, Line + 1, Page, 0, Page, Page);
         }

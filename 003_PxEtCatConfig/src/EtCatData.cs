@@ -141,12 +141,21 @@ namespace PxEtCatConfig
             foreach (FieldInfo f in Data.GetType().GetFields())
             {
                 object v = f.GetValue(Data);
-                if (v is IList<string>)
-                    v = string.Join(" ", (IList<string>)v);
-                if (v != null && !(v is System.Collections.IList) && v.ToString() != "")
-                    Node.Nodes.Add(f.Name, f.Name + " = " + v, 4, 4);
+                if (v is System.Collections.IList && !(v is IList<string>))
+                    continue;
+                string Value = ValueText(v);
+                if (Value != "")
+                    Node.Nodes.Add(f.Name, f.Name + " = " + Value, 4, 4);
             }
             return Node;
+        }
+
+        /// <summary>
+        /// A field's value as text: a list as its items separated by spaces, nothing as "".
+        /// </summary>
+        private static string ValueText(object v)
+        {
+            return v is IList<string> ? string.Join(" ", (IList<string>)v) : System.Convert.ToString(v);
         }
 
         /// <summary>
@@ -159,7 +168,7 @@ namespace PxEtCatConfig
             foreach (FieldInfo f in Type.GetFields())
             {
                 object v = Data == null ? null : f.GetValue(Data);
-                Values.Add(v is IList<string> ? string.Join(" ", (IList<string>)v) : System.Convert.ToString(v));
+                Values.Add(ValueText(v));
             }
             return string.Join(",", Values);
         }

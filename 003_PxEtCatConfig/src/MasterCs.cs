@@ -8,7 +8,6 @@ namespace PxEtCatConfig
     /// </summary>
     public class MasterCs
     {
-        private FrMain MyForm;
         private TreeNode MyNode;
         private TreeNode NodeInitCmds;
         private IList<InitCmd> m_InitCmd = new List<InitCmd>();
@@ -16,7 +15,6 @@ namespace PxEtCatConfig
 
         public MasterCs(FrMain Fm)
         {
-            MyForm = Fm;
             MyNode = EtCatUtil.Add(Fm.ActualConfig.Nodes, "Master", 0, null);
         }
 
