@@ -37,7 +37,8 @@ namespace PxEtCatConfig
             // file with the same base name is loaded. GetValue returns null when the key itself is
             // missing, and that is treated like an empty value: no file is opened.
             PathPxp = (string)Registry.GetValue(KeyName, "VTB", "Not Install");
-            if (PathPxp == null)
+            // Mono answers the default for a missing key too.
+            if (PathPxp == null || Registry.CurrentUser.OpenSubKey(KeyName.Substring(Registry.CurrentUser.Name.Length + 1)) == null)
                 PathPxp = "";
 
             if (PathPxp != "")
@@ -804,8 +805,9 @@ namespace PxEtCatConfig
             return Path;
         }
         /// <summary>
-        /// Stops at the first problem, shows it and returns false. A problem is an empty name, or
-        /// an output name also used by an input.
+        /// Stops at the first problem, shows it and returns false. A problem is an empty name, a
+        /// name used twice among the outputs or among the inputs, or an output name also used by an
+        /// input.
         /// </summary>
         private bool TestVar()
         {

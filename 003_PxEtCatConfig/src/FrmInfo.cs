@@ -13,7 +13,7 @@ namespace PxEtCatConfig
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new Size(300, 100);
             Label LblInfo = new Label();
-            LblInfo.Text = "PxEtCatConfig\nEtherCAT configuration editor\nVersion " + Application.ProductVersion;
+            LblInfo.Text = "PxEtCatConfig\nEtherCAT configuration editor\nVersion " + Application.ProductVersion.Split('+')[0];
             LblInfo.SetBounds(10, 10, 280, 50);
             Button BtnOk = new Button();
             BtnOk.Text = "OK";

@@ -10,7 +10,8 @@ namespace PxEtCatConfig
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new FrMain());
+            FrMain MyForm = new FrMain();
+            if (!MyForm.IsDisposed) Application.Run(MyForm);
         }
     }
 }

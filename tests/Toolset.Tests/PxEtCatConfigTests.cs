@@ -163,11 +163,33 @@ namespace Toolset.Tests
         }
 
         [Fact]
+        public void FirstStartWithNoKeyOpensEmptyAndSaveAsksForTheName()
+        {
+            Registry.CurrentUser.DeleteSubKeyTree(Key.Substring(Registry.CurrentUser.Name.Length + 1));
+            Assert.Empty(Modal.Answer(DialogResult.OK, () => form = new FrMain()));
+            Assert.Empty(form.ActualConfig.Nodes);
+            Import();
+            Assert.Equal(new[] { "Svae the XML configuration" }, Modal.Answer(DialogResult.Cancel, () => Modal.Call(form, "SaveCfg")));
+        }
+
+        [Fact]
+        public void StartWhoseConfigurationFailsShowsTheMessageAndEnds()
+        {
+            File.WriteAllText(dir.File_("bad.xml"), File.ReadAllText(Xml).Replace("<EtherType>a488", "<EtherType>0800"));
+            Registry.SetValue(Key, "VTB", dir.File_("bad.PxE"));
+            var messages = Modal.Answer(DialogResult.OK, () => typeof(FrMain).Assembly.EntryPoint.Invoke(null, null));
+            Assert.Equal(new[] { "Master-EtherType Section error\nImpossible to continue." }, messages);
+        }
+
+        [Fact]
         public void InfoShowsTheInfoBox()
         {
             form = new FrMain();
-            var texts = Modal.Answer(DialogResult.OK, () => Modal.Call(form, "BtnInfo_Click", null, EventArgs.Empty));
+            string info = null;
+            var texts = Modal.Answer(DialogResult.OK, () => Modal.Call(form, "BtnInfo_Click", null, EventArgs.Empty),
+                f => info = f.Controls.OfType<Label>().First().Text);
             Assert.Equal(new[] { "Info" }, texts);
+            Assert.Matches(@"\nVersion [\d.]+$", info);
         }
     }
 }
