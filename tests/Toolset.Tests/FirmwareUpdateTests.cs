@@ -12,18 +12,19 @@ namespace Toolset.Tests
 {
     /// <summary>
     /// Firmware update against the FTP stand-in (stubs/ftp/server.py on port 21, files.example in
-    /// /etc/hosts): started here when it is not running.
+    /// /etc/hosts): started here when it is not running, and then ended by the test that started it.
     /// </summary>
     public class FirmwareUpdateTests : IDisposable
     {
         readonly TestFolder project = new TestFolder("sample/compila");
         MainForm form;
+        Process server;
 
         public FirmwareUpdateTests()
         {
             if (!Listening())
             {
-                Process.Start("/usr/bin/python3", "\"" + Path.Combine(TestFolder.Root, "stubs", "ftp", "server.py") + "\"");
+                server = Process.Start(new ProcessStartInfo("/usr/bin/python3", "\"" + Path.Combine(TestFolder.Root, "stubs", "ftp", "server.py") + "\"") { UseShellExecute = false });
                 for (int i = 0; i < 50 && !Listening(); i++)
                     Thread.Sleep(100);
             }
@@ -36,6 +37,11 @@ namespace Toolset.Tests
             if (form != null)
                 form.Dispose();
             project.Dispose();
+            if (server != null && !server.HasExited)
+            {
+                server.Kill();
+                server.WaitForExit();
+            }
         }
 
         static bool Listening()
