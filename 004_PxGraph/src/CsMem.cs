@@ -28,7 +28,7 @@ namespace PxGraph
 
         /// <summary>
         /// Draws one segment per adjacent sample pair from MemStart on, X advancing TimeBase pixels
-        /// per sample. LatchX ends at the x of the second-to-last sample.
+        /// per sample. LatchX ends at the x of the last sample.
         /// </summary>
         internal void DrawMemory(float TimeBase, int Width, float ZoomY, Graphics e,int MemStart, float Min)
         {
@@ -43,7 +43,7 @@ namespace PxGraph
                 X = Cnt;
                 X1 = Cnt + 1;
                 Cnt = Cnt + 1;
-                LatchX=X*TimeBase;
+                LatchX=X1*TimeBase;
                 Y1 = (float)Memory[i]+(float)m_OffsetY;
                 Y2 = (float)Memory[i+1]+(float)m_OffsetY;
 

@@ -117,7 +117,7 @@ namespace PxGraph
             for(int j=0; j<MAXT_RACE;j++)
                 if (ActiveTrace[j])
                 {
-                    for (int i = m_MemStart; i < MemData[j].Memory.Count - 1; i++)
+                    for (int i = m_MemStart; i < MemData[j].Memory.Count; i++)
                     {
                         if (MemData[j].Memory[i] > Max)
                             Max = MemData[j].Memory[i];
@@ -127,8 +127,8 @@ namespace PxGraph
                     }
                 }
 
-            // With no active trace, or fewer than two samples past MemStart, Min and Max stay at
-            // their sentinels, ZoomY stays 1 and nothing is scaled.
+            // With no active trace, or no sample past MemStart, Min and Max stay at their
+            // sentinels, ZoomY stays 1 and nothing is scaled.
             if ((Min == Double.MaxValue)  || Max == Double.MinValue)
                 return;
             
@@ -148,11 +148,14 @@ namespace PxGraph
                 Delta = 0;
 
             // For a flat signal a span of half the value is added on each side. Value 10 gives Min
-            // 5 and Max 15. A flat signal at zero gives Delta 0, so ZoomY becomes infinite.
+            // 5 and Max 15, value -10 gives -15 and -5, and a flat signal at zero gets a span of 1.
             if (Delta == 0)
             {
-                Min = Max / 2;
-                Max = Max + Max / 2;
+                double Half = Math.Abs(Max) / 2;
+                if (Half == 0)
+                    Half = 1;
+                Min = Max - Half;
+                Max = Max + Half;
                 Delta = Max - Min;
                 ZoomY = (float)((this.Height - 2) / Delta);
             }
@@ -201,6 +204,7 @@ namespace PxGraph
             // Flips the Y axis so larger values plot higher, and shifts X by 2 pixels.
             Matrix matrArt = new Matrix(1, 0, 0, -1, 2, this.Height);
             e.Graphics.Transform = matrArt;
+            matrArt.Dispose();
       
             double MaxE;
             float Zoom;
@@ -356,10 +360,12 @@ namespace PxGraph
             get { return m_ProfMem; }
             set
             {
-                // Changing the depth throws away all stored samples.
+                // Changing the depth throws away all stored samples, and the trace starts again
+                // from the first new one.
                 MemData[0].Memory.Clear();
                 MemData[1].Memory.Clear();
                 MemData[2].Memory.Clear();
+                m_MemStart = 0;
                 m_ProfMem = value;
             }
         }  
@@ -660,20 +666,28 @@ namespace PxGraph
         /// </summary>
         void BeginScene()
         {
+            // A control of no size, such as one docked in a minimized form, keeps its background.
+            if (this.Width <= 0 || this.Height <= 0)
+                return;
             double tmp = this.Width;
 
             ScaleX = tmp / m_TimeBase;
+            if (MyGraph != null)
+                MyGraph.Dispose();
             if (Bcanvas != null)
                 Bcanvas.Dispose();
+            if (BackGroundIm != null)
+                BackGroundIm.Dispose();
 
             // BackGroundIm replaces the previous background each time, and MyGraph and IPGraph are
-            // created anew on every call.
+            // created anew on every call; the previous ones are released first.
             this.Bcanvas = new Bitmap(this.Width, this.Height);
             this.BackGroundIm = new Bitmap(this.Width, this.Height);
 
             this.MyGraph = Graphics.FromImage(Bcanvas);
             Matrix matrArt = new Matrix(1, 0, 0, -1, 0, this.Height);
             this.MyGraph.Transform = matrArt;
+            matrArt.Dispose();
 
 
             this.SetGrid();
@@ -682,6 +696,7 @@ namespace PxGraph
 
             IPGraph = Graphics.FromImage(BackGroundIm);
             IPGraph.DrawImageUnscaled(Bcanvas, 0, 0);
+            IPGraph.Dispose();
             this.BackgroundImage = BackGroundIm;
             this.Refresh();
 

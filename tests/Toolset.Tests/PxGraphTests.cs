@@ -77,6 +77,40 @@ namespace Toolset.Tests
                 Feed(i % 10);
             Paint();
             Assert.Equal(200 - 125 - 1, graph.MemStart);
+
+            graph.ProfMem = 100;
+            Feed(0, 10, 20, 30);
+            Assert.True(Count(Paint(), Color.Lime) > 20);
+        }
+
+        [Fact]
+        public void FlatSignalsAreScaledAroundTheirValue()
+        {
+            graph.TimeBase = 50;
+            graph.Gate = true;
+            graph.Start = true;
+            Feed(0, 0, 0);
+            Assert.True(Count(Paint(), Color.Lime) > 50);
+            float v;
+            graph.ConvY(0, out v);
+            Assert.Equal(1f, v, 3);
+
+            graph.ProfMem = 10;
+            Feed(-10, -10, -10);
+            Paint();
+            graph.ConvY(0, out v);
+            Assert.Equal(-5f, v, 3);
+            graph.ConvY(graph.Height, out v);
+            Assert.True(v < -10);
+        }
+
+        [Fact]
+        public void ZeroSizeKeepsTheGridForTheNextResize()
+        {
+            graph.VisuaGrid = true;
+            graph.Size = new Size(250, 0);
+            graph.Size = new Size(250, 150);
+            Assert.Equal(graph.Size, graph.BackgroundImage.Size);
         }
 
         [Fact]
