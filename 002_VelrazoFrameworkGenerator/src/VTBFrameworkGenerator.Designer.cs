@@ -289,8 +289,7 @@ namespace Velrazo.FrameworkGenerator
 
 			if (!File.Exists(PathMem))
 			{
-				ShowErrorMessage("File Mem.cfg non trovato... Impossibile continuare.");
-				return;
+				throw new Exception("File Mem.cfg non trovato... Impossibile continuare.");
 			}
 
 			string temp;
@@ -925,6 +924,7 @@ namespace Velrazo.FrameworkGenerator
 				temp2 = temp.Split(' ');
 				if (temp2.Length < 2)
 				{
+					File.Close();
 					throw new Exception("File cfgdbg.ini non corretto...");
 				}
 
@@ -1062,7 +1062,7 @@ namespace Velrazo.FrameworkGenerator
 			int minorVer = v.Minor;
 
 			_regKeyBase = _toWin7RegKey;
-			if (majorVer >= 6 && minorVer >= 1)
+			if (majorVer > 6 || (majorVer == 6 && minorVer >= 1))
 			{
 				_regKeyBase = _fromWin7RegKey;
 			}
@@ -1237,9 +1237,9 @@ namespace Velrazo.FrameworkGenerator
 				}
 				temp = temp.Trim();
 
-				if (temp[0] == ';')
+				if (temp.Length == 0 || temp[0] == ';')
 				{
-					//Si tratta di un commento
+					//Si tratta di una riga vuota o di un commento
 					continue;
 				}
 
@@ -1414,9 +1414,9 @@ namespace Velrazo.FrameworkGenerator
 				}
 				temp = temp.Trim();
 
-				if (temp[0] == ';')
+				if (temp.Length == 0 || temp[0] == ';')
 				{
-					//Si tratta di un commento
+					//Si tratta di una riga vuota o di un commento
 					continue;
 				}
 
@@ -1450,7 +1450,7 @@ namespace Velrazo.FrameworkGenerator
 
 						//Legge il contenuto recuperando istanza e tipo
 						int m = 0;
-						for (int k = 0; k < temp2.Length; k += 2)
+						for (int k = 0; k + 1 < temp2.Length; k += 2)
 						{
 							GenericClass[m].NomeIstanzia = temp2[k];
 							GenericClass[m++].TypeClasse = temp2[k + 1];

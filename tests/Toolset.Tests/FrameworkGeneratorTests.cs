@@ -68,6 +68,17 @@ namespace Toolset.Tests
         }
 
         [Fact]
+        public void BlankLinesInTheFunctionFileAreSkipped()
+        {
+            VTBFrameworkGenerator generator = Init();
+            string fnz = File.ReadAllText(FunctionFile).Replace("[VELRAZO IFS_FRAMEWORK]\n", "[VELRAZO IFS_FRAMEWORK]\n\n  \n");
+            File.WriteAllText(FunctionFile = project.File_("blank.fnz"), fnz);
+            generator.BuildSolution();
+            Assert.Equal("No Errors Founds.....", compiler[0].Value);
+            Assert.Contains("public class IfsNg35", File.ReadAllText(solution.File_("MyNg.cs")));
+        }
+
+        [Fact]
         public void CompileErrorIsReportedInRedWithItsLine()
         {
             File.WriteAllText(project.File_("compila/_exportfunction.exp"), "MoveTo,Axis,LONG,1,POSX,BAD\n");
@@ -119,6 +130,11 @@ namespace Toolset.Tests
             File.WriteAllText(FunctionFile, "; no header\nResetCycle,1,void,0\n");
             generator.BuildSolution();
             Assert.Equal("FILE FNZ NON VALIDO SECTION [CLASSGENERIC_FUNCTION]", errors[3]);
+
+            File.WriteAllText(project.File_("compila/cfgdbg.ini"), "#VERSIONE 1.0\n#TIPOH NG35_$32BIT\n");
+            File.Delete(project.File_("compila/mem.cfg"));
+            Assert.False(generator.Initialize());
+            Assert.Equal(new[] { "File Mem.cfg non trovato... Impossibile continuare." }, errors.GetRange(4, errors.Count - 4));
         }
     }
 }
