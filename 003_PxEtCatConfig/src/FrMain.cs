@@ -34,11 +34,10 @@ namespace PxEtCatConfig
         {
             InitializeComponent();
             // The value is expected to hold a file path. Its extension is dropped and the .xml
-            // file with the same base name is loaded. GetValue returns null when the key itself is
-            // missing, and that is treated like an empty value: no file is opened.
-            PathPxp = (string)Registry.GetValue(KeyName, "VTB", "Not Install");
-            // Mono answers the default for a missing key too.
-            if (PathPxp == null || Registry.CurrentUser.OpenSubKey(KeyName.Substring(Registry.CurrentUser.Name.Length + 1)) == null)
+            // file with the same base name is loaded. GetValue returns null when the key or the value
+            // is missing, and that is treated like an empty value: no file is opened.
+            PathPxp = (string)Registry.GetValue(KeyName, "VTB", null);
+            if (PathPxp == null)
                 PathPxp = "";
 
             if (PathPxp != "")
@@ -168,9 +167,9 @@ namespace PxEtCatConfig
 
             XmlNodeList MyListNode = MyXmlDoc.GetElementsByTagName("ProcessImage");
             int Index = GetNameNode(MyListNode, "ProcessImage");
-            XmlNodeList Nodes = MyListNode[Index].ChildNodes;
             if (Index == -1)
                 return;
+            XmlNodeList Nodes = MyListNode[Index].ChildNodes;
 
 
             Index = GetNameNode(Nodes, "Inputs");
@@ -238,9 +237,9 @@ namespace PxEtCatConfig
 
             XmlNodeList MyListNode = MyXmlDoc.GetElementsByTagName("ProcessImage");
             int Index = GetNameNode(MyListNode, "ProcessImage");
-            XmlNodeList Nodes = MyListNode[Index].ChildNodes;
             if (Index == -1)
                 return;
+            XmlNodeList Nodes = MyListNode[Index].ChildNodes;
 
 
             Index = GetNameNode(Nodes, "Outputs");
@@ -297,9 +296,9 @@ namespace PxEtCatConfig
 
             XmlNodeList MyListNode = MyXmlDoc.GetElementsByTagName("ProcessImage");
             int Index = GetNameNode(MyListNode, "ProcessImage");
-            XmlNodeList Nodes = MyListNode[Index].ChildNodes;
             if (Index == -1)
                 return;
+            XmlNodeList Nodes = MyListNode[Index].ChildNodes;
 
             Index = GetNameNode(Nodes, "Outputs");
             XmlNodeList OutputsNode = Nodes[Index].ChildNodes;
@@ -1010,8 +1009,8 @@ namespace PxEtCatConfig
                                 MyCodeCyclic += MyCyclicC.Cyclic[x].Cmd + ",";
                                 MyCodeCyclic += MyCyclicC.Cyclic[x].Addr + ",";
                                 MyCodeCyclic += MyCyclicC.Cyclic[x].DataLength + ",";
-                                MyCodeCyclic += MyIoVar.PuntOut + "+" + CompIn.ToString() + ",";
-                                MyCodeCyclic += MyIoVar.PuntInput + "+" + CompOut.ToString() + ",";
+                                MyCodeCyclic += MyIoVar.PuntOut + "+" + CompOut.ToString() + ",";
+                                MyCodeCyclic += MyIoVar.PuntInput + "+" + CompIn.ToString() + ",";
                                 MyCodeCyclic += MyCyclicC.Cyclic[x].Cnt + ")";
                         }
                         else

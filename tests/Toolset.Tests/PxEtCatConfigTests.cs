@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using PxEtCatConfig;
@@ -76,6 +77,13 @@ namespace Toolset.Tests
             Assert.Equal(15, inputs.Nodes[1].ImageIndex);
             Assert.Equal("96", ((VariableCs)inputs.Nodes[2].Tag).BitOffs);
             Assert.Equal("Name = Term_2_EL3102_SetPoint", Node("Outputs").Nodes[2].Text);
+
+            string noImage = dir.File_("noimage.xml");
+            File.WriteAllText(noImage, Regex.Replace(File.ReadAllText(Xml), "<ProcessImage>.*</ProcessImage>", "", RegexOptions.Singleline));
+            Import(noImage);
+            Assert.Equal(6, form.ActualConfig.Nodes.Count);
+            Assert.Empty(Node("Inputs").Nodes);
+            Assert.Empty(Node("Outputs").Nodes);
         }
 
         [Fact]
@@ -112,6 +120,17 @@ namespace Toolset.Tests
             string xml = File.ReadAllText(target + ".xml");
             Assert.Contains("<Name>Ready</Name>", xml);
             Assert.Contains("<Name>Term 9.Unmapped</Name>", xml);
+        }
+
+        [Fact]
+        public void FillerOffsetGoesWithItsOwnBlock()
+        {
+            string fill = dir.File_("fill.xml");
+            File.WriteAllText(fill, File.ReadAllText(Xml).Replace("<Recv><BitStart>96</BitStart>", "<Recv><BitStart>88</BitStart>"));
+            Import(fill);
+            string target = Path.Combine(dir.Path, "fill");
+            Assert.StartsWith("Configuration Saved", Save(target).Single());
+            Assert.EndsWith("ec_process_data(12,65536,3,&Term_1_EK1100_Control+0,&Term_1_EK1100_Status+-1,3)\r\n#ENDCODE#\r\n", File.ReadAllText(target + ".PxE"));
         }
 
         [Fact]
