@@ -41,6 +41,7 @@ namespace DebugNet
             Rect.X -= 1; Rect.Y -= 1;
             Rect.Width += 1; Rect.Height += 1;
             Gr.DrawRectangle(pCornice, Rect);
+            pCornice.Dispose();
         }
         private void DrawSimb(Graphics Gr, Rectangle Rect, int Nlinea, int Pag)
         {

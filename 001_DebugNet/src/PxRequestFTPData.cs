@@ -121,6 +121,8 @@ namespace DebugNet
             List<string> _lstFiles = new List<string>();
 
             StringBuilder result = new StringBuilder();
+            WebResponse response = null;
+            StreamReader reader = null;
             try
             {
                 FtpWebRequest request = (FtpWebRequest)WebRequest.Create(new Uri(this._strFirmwarePath + "/"));
@@ -129,8 +131,8 @@ namespace DebugNet
                 request.Method = WebRequestMethods.Ftp.ListDirectory;
 
                 // Fill the buffer.
-                WebResponse response = request.GetResponse();
-                StreamReader reader = new StreamReader(response.GetResponseStream());
+                response = request.GetResponse();
+                reader = new StreamReader(response.GetResponseStream());
 
                 string line = reader.ReadLine();
                 while (line != null)
@@ -149,6 +151,10 @@ namespace DebugNet
             }
             catch (Exception Ex)
             {
+                if (reader != null)
+                    reader.Close();
+                if (response != null)
+                    response.Close();
                 MessageBox.Show(Ex.Message);
                 return null;
             }
@@ -159,18 +165,20 @@ namespace DebugNet
         {
             StringBuilder result = new StringBuilder();
             bool result_status = true;
+            FileStream outputStream = null;
+            FtpWebResponse response = null;
 
             try
             {
                 
-                FileStream outputStream = new FileStream(destFile, FileMode.Create);
+                outputStream = new FileStream(destFile, FileMode.Create);
 
                 FtpWebRequest request = (FtpWebRequest)WebRequest.Create(new Uri(this._strFirmwarePath + sourceFile));
                 request.Method = WebRequestMethods.Ftp.DownloadFile;
                 request.UseBinary = true;
                 request.Credentials = new NetworkCredential("FTP_USER", "FTP_PASSWORD");
 
-                FtpWebResponse response = (FtpWebResponse)request.GetResponse();
+                response = (FtpWebResponse)request.GetResponse();
 
                 Stream ftpStream = response.GetResponseStream();
 
@@ -193,6 +201,14 @@ namespace DebugNet
             }
             catch (Exception Ex)
             {
+                if (response != null)
+                    response.Close();
+                // the partial file is no use to the update
+                if (outputStream != null)
+                {
+                    outputStream.Close();
+                    File.Delete(destFile);
+                }
                 MessageBox.Show(Ex.Message);
                 result_status = false;
             }

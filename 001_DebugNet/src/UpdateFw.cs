@@ -204,9 +204,13 @@ namespace DebugNet
                         {
                             SbRet.AppendLine(" Valid file name");
 
-                            RVers = SpLine[1].Substring(0, idx);
-                            ctr = i;
-                            break;
+                            // the newest of the files for this type is kept
+                            string V = SpLine[1].Substring(0, idx);
+                            if (ctr == -1 || new Version(V) > new Version(RVers))
+                            {
+                                RVers = V;
+                                ctr = i;
+                            }
                         }
                         else SbRet.AppendLine(" ERROR");
                     }

@@ -23,33 +23,39 @@ namespace DebugNet
             if (!File.Exists(FileName))
                 return;
             TextReader Trd = File.OpenText(FileName);
-            string myLine = "";
-            while (myLine != null && myLine != "#BEGIN VAR")
-                myLine = Trd.ReadLine();
-
-            while (true)
+            try
             {
-                myLine = Trd.ReadLine();
-                if (myLine == null)
-                    break;
-                myLine = myLine.Trim();
-                if (!string.IsNullOrEmpty(myLine))
+                string myLine = "";
+                while (myLine != null && myLine != "#BEGIN VAR")
+                    myLine = Trd.ReadLine();
+
+                while (true)
                 {
-                    if (myLine == "#END VAR")
+                    myLine = Trd.ReadLine();
+                    if (myLine == null)
                         break;
-                    string[] SpLine = myLine.Split(',');
-                    if (SpLine[0][0] != '?')
+                    myLine = myLine.Trim();
+                    if (!string.IsNullOrEmpty(myLine))
                     {
-                        //Controllo ulteriore per escludere le variabili il cui nome inizia con _?, questo vuol dire che sono vettori
-                        //e il rispettivo tipo contiene l'indicazione del size del vettore
-                        if (SpLine[0].Length > 2)
-                            if (SpLine[0].Substring(0, 2) == "_?")
-                                continue;
-                        m_ElencoVar.Add(new VarVtb(SpLine[0], SpLine[2]));
+                        if (myLine == "#END VAR")
+                            break;
+                        string[] SpLine = myLine.Split(',');
+                        if (SpLine[0][0] != '?')
+                        {
+                            //Controllo ulteriore per escludere le variabili il cui nome inizia con _?, questo vuol dire che sono vettori
+                            //e il rispettivo tipo contiene l'indicazione del size del vettore
+                            if (SpLine[0].Length > 2)
+                                if (SpLine[0].Substring(0, 2) == "_?")
+                                    continue;
+                            m_ElencoVar.Add(new VarVtb(SpLine[0], SpLine[2]));
+                        }
                     }
                 }
             }
-            Trd.Close();
+            finally
+            {
+                Trd.Close();
+            }
         }
 
         public IList<VarVtb> ElencoVar
