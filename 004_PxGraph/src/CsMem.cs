@@ -47,7 +47,7 @@ namespace PxGraph
                 Y1 = (float)Memory[i]+(float)m_OffsetY;
                 Y2 = (float)Memory[i+1]+(float)m_OffsetY;
 
-                e.DrawLine(PenTrace, (float)X*TimeBase, (Y1-Min)*ZoomY, (float)X1 * TimeBase, (Y2-Min)* ZoomY );
+                e.DrawLine(PenTrace, X*TimeBase, (Y1-Min)*ZoomY, X1 * TimeBase, (Y2-Min)* ZoomY );
             }                                                                              
 
 			if(m_EnableLatch)

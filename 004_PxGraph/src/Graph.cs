@@ -13,12 +13,11 @@ namespace PxGraph
 {
     public partial class Graph : UserControl
     {
-        bool Testf = false;
-        const int MAXT_RACE = 3;
+        const int MAX_TRACE = 3;
         
 
         #region Variabili Private
-        bool[] ActiveTrace = new bool[MAXT_RACE];
+        bool[] ActiveTrace = new bool[MAX_TRACE];
         int m_ProfMem = 2048;
         float ZoomFact = 1f;
 
@@ -53,7 +52,6 @@ namespace PxGraph
         float m_TimeBase = 1f;
         float m_OffsTransX;
         float m_OffsTransY;
-        double ScaleX = 0.0;
         System.Threading.SynchronizationContext mContext;
 
         int m_MemStart = 0;
@@ -70,7 +68,7 @@ namespace PxGraph
         {
             InitializeComponent();
 			// Modifica per latch
-			for(int i=0;i<MAXT_RACE;i++)
+			for(int i=0;i<MAX_TRACE;i++)
 				MemData[i] = new CsMem(this,i);
 
             mContext = System.Threading.SynchronizationContext.Current;
@@ -86,7 +84,7 @@ namespace PxGraph
         #endregion 
         #region Init
 		// Modifica per latch
-        internal CsMem[] MemData = new CsMem[MAXT_RACE];
+        internal CsMem[] MemData = new CsMem[MAX_TRACE];
         #endregion
         #region Eventi
 		// Modifica per latch
@@ -114,7 +112,7 @@ namespace PxGraph
             Min = Double.MaxValue;
 
             Max = Double.MinValue;
-            for(int j=0; j<MAXT_RACE;j++)
+            for(int j=0; j<MAX_TRACE;j++)
                 if (ActiveTrace[j])
                 {
                     for (int i = m_MemStart; i < MemData[j].Memory.Count; i++)
@@ -181,7 +179,7 @@ namespace PxGraph
             if ((int)Vis > this.Width)
             {
                 double Mass2;
-                Mass2 = (float)this.Width;
+                Mass2 = this.Width;
                 Mass2 = Mass2 / m_TimeBase;
 
                 int Mass1;
@@ -215,7 +213,7 @@ namespace PxGraph
             this.ElevMax = MaxE;
             this.ZoomYMax = Zoom;
 
-            for (int i = 0; i < MAXT_RACE; i++)
+            for (int i = 0; i < MAX_TRACE; i++)
                 if (ActiveTrace[i])
                     MemData[i].DrawMemory(this.TimeBase, this.Width, Zoom, e.Graphics, m_MemStart, (float)Min);
 
@@ -288,19 +286,18 @@ namespace PxGraph
                 if (!m_Gate)
                     return;
 
-				if(value.Length != MAXT_RACE)
-					throw new Exception("Numero di Dati non corretto..\nDevono essere Double[" + MAXT_RACE + "]");
+				if(value.Length != MAX_TRACE)
+					throw new Exception("Numero di Dati non corretto..\nDevono essere Double[" + MAX_TRACE + "]");
 
                 // At full depth the oldest sample of every channel is removed first, so all three
                 // lists keep the same length and indices match across channels.
                 if (MemData[0].Memory.Count == m_ProfMem)
                 {
-                    for(int i=0; i<MAXT_RACE;i++)
+                    for(int i=0; i<MAX_TRACE;i++)
                         MemData[i].Memory.RemoveAt(0);
                 }
 
                 MemData[0].Memory.Add(value[0]);
-                Testf = !Testf;
                 MemData[1].Memory.Add(value[1]);
                 MemData[2].Memory.Add(value[2]);
             }
@@ -669,9 +666,6 @@ namespace PxGraph
             // A control of no size, such as one docked in a minimized form, keeps its background.
             if (this.Width <= 0 || this.Height <= 0)
                 return;
-            double tmp = this.Width;
-
-            ScaleX = tmp / m_TimeBase;
             if (MyGraph != null)
                 MyGraph.Dispose();
             if (Bcanvas != null)
