@@ -163,7 +163,6 @@ namespace DebugNet
 
         public bool DownloadFirmwareFile(string sourceFile, string destFile)
         {
-            StringBuilder result = new StringBuilder();
             bool result_status = true;
             FileStream outputStream = null;
             FtpWebResponse response = null;
@@ -182,7 +181,6 @@ namespace DebugNet
 
                 Stream ftpStream = response.GetResponseStream();
 
-                long cl = response.ContentLength;
                 int bufferSize = 2048;
                 int readCount;
                 byte[] buffer = new byte[bufferSize];

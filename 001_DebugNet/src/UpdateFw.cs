@@ -126,7 +126,7 @@ namespace DebugNet
             for (int i = 0; i < V2.Length; i++)
                 V2[i] = int.Parse(SpL[i]);
 
-            int Vl1 = (V1[0] << 8) + V1[1]; ;
+            int Vl1 = (V1[0] << 8) + V1[1];
             Vl1 <<= 8; Vl1 += V1[2];
 
             int Vl2 = V2[0];

@@ -30,7 +30,7 @@ namespace DebugNet
 		
         public void Draw(System.Drawing.Graphics Graph)
         {
-                    int XPos,YPos,NumeroCaratteri,sy;
+                    int XPos,YPos,NumeroCaratteri;
                     if(Nline<0) return;
                     int FirstP=MyForm.TextFile.ActiveTextAreaControl.TextArea.TextView.FirstVisibleLine;
                     ICSharpCode.TextEditor.Document.LineSegment ls=MyForm.TextFile.Document.GetLineSegment(Nline);
@@ -59,7 +59,6 @@ namespace DebugNet
                     YPos=tl.Y*MyForm.TextFile.ActiveTextAreaControl.TextArea.TextView.FontHeight;
                     YPos-=FirstP*MyForm.TextFile.ActiveTextAreaControl.TextArea.TextView.FontHeight+MyForm.TextFile.ActiveTextAreaControl.TextArea.TextView.LineHeightRemainder;
                     
-                    sy=MyForm.TextFile.ActiveTextAreaControl.TextArea.TextView.FontHeight;
                     m_Rect= new System.Drawing.Rectangle(XPos,YPos,NumeroCaratteri+10,MyForm.TextFile.ActiveTextAreaControl.TextArea.TextView.FontHeight);
                     Graph.FillRectangle(BackColor,m_Rect);
                     Graph.DrawString(Str2,Fnt,ForeColor,XPos-1,YPos);
