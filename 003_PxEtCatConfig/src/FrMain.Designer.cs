@@ -45,7 +45,7 @@ namespace PxEtCatConfig
             this.BtnImportCfg.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.toolTip2.SetToolTip(this.BtnImportCfg, "Importa un file XML");
             this.BtnImportCfg.UseVisualStyleBackColor = true;
-            this.BtnImportCfg.Click += new System.EventHandler(this.button1_Click);
+            this.BtnImportCfg.Click += new System.EventHandler(this.BtnImportCfg_Click);
             // 
             // ActualConfig
             // 

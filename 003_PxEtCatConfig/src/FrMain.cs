@@ -148,7 +148,7 @@ namespace PxEtCatConfig
                 MyInputs.AllineateMemory("_Temp_Input_var_", ref ProgCount);
             }
         }
-        private void button1_Click(object sender, EventArgs e)
+        private void BtnImportCfg_Click(object sender, EventArgs e)
         {
             OpenXml.Filter = "File XML (*.xml)|*.xml";
             OpenXml.Title = "CARICA IL FILE XML";
